@@ -36,7 +36,7 @@ namespace Visualizer
 
         protected virtual void CancelSaveFile()
         {
-            _loodsman.FinishSaveFile();
+            _loodsman.CancelSaveFile();
         }
 
         protected virtual void FinishSignaturesSaving(bool isContentChanged)
@@ -89,9 +89,9 @@ namespace Visualizer
                 }
                 catch (Exception)
                 {
-                    // This calls the host directly rather than the virtual CancelSaveFile, so
-                    // overrides of that method are not used on this path.
-                    _loodsman.CancelSaveFile();
+                    // The virtual CancelSaveFile pairs with the StartSaveFile above, also in
+                    // full screen.
+                    CancelSaveFile();
                     throw;
                 }
             }
@@ -123,7 +123,7 @@ namespace Visualizer
                 }
                 catch (Exception)
                 {
-                    _loodsman.CancelSaveFile();
+                    CancelSaveFile();
                     throw;
                 }
             }

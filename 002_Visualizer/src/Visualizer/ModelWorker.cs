@@ -10,7 +10,6 @@ using Welletec.Pilot.XpsRender.External;
 using Welletec.Pilot.XpsRender.GraphicLayer;
 using Welletec.Pilot.XpsRender.Signatures;
 using Welletec.Pilot.XpsRender.Viewer;
-using SimplifiedExternalViewer.ModelWorker;
 
 namespace Visualizer
 {

@@ -107,8 +107,9 @@ namespace Visualizer
             string barcodeForXps = null;
             LoodsmanBarcodeLabelsImporter importer;
             using (var stream = File.Open(fileName, FileMode.Open, FileAccess.ReadWrite))
-            using (var ms = IoUtils.CreateMemoryStream(stream))
             {
+                // Not disposed with the file: the importer reads this copy after the file is closed.
+                var ms = IoUtils.CreateMemoryStream(stream);
                 var annFact = new LoodsmanCreateBarcodeLabelsFactory(fileName, textBlock, barcode);
                 XpsRenderModel.SetFactories(null, null, annFact, 
                     new LoodsmanViewerGraphicLayerFactory(fileName, ms, null, false),

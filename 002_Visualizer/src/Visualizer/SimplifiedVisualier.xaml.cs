@@ -3,7 +3,6 @@ using System.Windows.Threading;
 using Welletec.Pilot.Theme.ColorScheme;
 using Welletec.Pilot.Themes;
 using Welletec.Pilot.VisualElements.Tools;
-using Welletec.Pilot.XpsRender.Common;
 using Proxy.Net;
 using Proxy.Net.WPF;
 using Visualizer.ExceptionDialog;

@@ -1,5 +1,3 @@
-using Welletec.Pilot.SDK;
-
 namespace Visualizer.Tools
 {
     /// <summary>

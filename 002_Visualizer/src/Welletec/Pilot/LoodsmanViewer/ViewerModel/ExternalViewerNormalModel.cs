@@ -5,7 +5,7 @@ using System.Windows.Input;
 using System.Windows.Interop;
 using System.Windows.Threading;
 using Welletec.Pilot.LoodsmanViewer.Annotations;
-using Welletec.Pilot.LoodsmanViewer.ExternalViewer.Annotations;
+using ExternalViewer.Annotations;
 using Welletec.Pilot.LoodsmanViewer.Tools;
 using Welletec.Pilot.Theme;
 using Welletec.Pilot.VisualElements.Controls;

@@ -1,0 +1,13 @@
+namespace Welletec.Pilot.LoodsmanViewer.History
+{
+    /// <summary>
+    /// Lists a document's versions (date, user, reason); its DataContext is a HistoryViewModel.
+    /// </summary>
+    public partial class HistoryView
+    {
+        public HistoryView()
+        {
+            InitializeComponent();
+        }
+    }
+}
