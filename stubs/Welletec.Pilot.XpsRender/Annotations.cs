@@ -56,14 +56,10 @@ namespace Welletec.Pilot.XpsRender.Annotations
 
         public AnnotationHandler(IAnnotationFactory factory)
         {
-            SetFactory(factory);
         }
-
-        public IAnnotationFactory Factory { get; private set; }
 
         public void SetFactory(IAnnotationFactory factory)
         {
-            Factory = factory;
         }
 
         /// <summary>
@@ -79,8 +75,6 @@ namespace Welletec.Pilot.XpsRender.Annotations
         public AnnotationViewModel(AnnotationHandler annotationHandler, EmptyLoadingChanger loadingChanger, XpsRenderType renderType)
         {
         }
-
-        public bool IsReadOnly { get; private set; }
 
         public virtual bool HasAnnotations
         {
@@ -103,7 +97,6 @@ namespace Welletec.Pilot.XpsRender.Annotations
 
         public void SetIsReadOnly(bool isReadOnly)
         {
-            IsReadOnly = isReadOnly;
         }
     }
 

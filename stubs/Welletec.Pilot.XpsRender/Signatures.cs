@@ -93,14 +93,10 @@ namespace Welletec.Pilot.XpsRender.Signatures
 
         public SignatureHandler(ISignatureFactory factory)
         {
-            SetFactory(factory);
         }
-
-        public ISignatureFactory Factory { get; private set; }
 
         public void SetFactory(ISignatureFactory factory)
         {
-            Factory = factory;
         }
 
         public void Load(Stream stream)
@@ -121,8 +117,6 @@ namespace Welletec.Pilot.XpsRender.Signatures
 
         public ObservableCollection<SignatureDisplayParams> SignaturesCollection { get; private set; }
 
-        public bool IsReadOnly { get; private set; }
-
         public virtual bool HasSignatures
         {
             get { return SignaturesCollection.Count > 0; }
@@ -134,7 +128,6 @@ namespace Welletec.Pilot.XpsRender.Signatures
 
         public void SetIsReadOnly(bool isReadOnly)
         {
-            IsReadOnly = isReadOnly;
         }
     }
 
