@@ -168,7 +168,7 @@ namespace Welletec.Pilot.XpsRender.Viewer
     /// <summary>
     /// The render model of one document.
     /// </summary>
-    public class XpsRenderViewModel : PropertyChangedBase, IPreviewModel, IXpsRenderViewModel
+    public class XpsRenderViewModel : PreviewModelBase, IXpsRenderViewModel
     {
         public XpsRenderViewModel(IPrintDialogFactory printDialogFactory, IAnnotationProxy annotationProxy, IRenderHostApp hostApp, IToolbar toolbar, RenderMode renderMode)
         {
@@ -182,16 +182,6 @@ namespace Welletec.Pilot.XpsRender.Viewer
         public event EventHandler OnPageViewLoaded;
 
         public event EventHandler<ZoomChangedDirectionWatcherEventArgs> OnZoomChangedDirectionWatcher;
-
-        public string FilePath { get; set; }
-
-        public bool IsReadOnly { get; set; }
-
-        public int SelectedTabIndex { get; set; }
-
-        public ISignatureViewModel SignatureViewModel { get; set; }
-
-        public IAnnotationViewModel AnnotationViewModel { get; set; }
 
         public ToolbarManager ToolbarManager { get; private set; }
 
@@ -207,26 +197,6 @@ namespace Welletec.Pilot.XpsRender.Viewer
         public double Zoom { get; set; }
 
         public bool IsRotationAllowed { get; set; }
-
-        public void SetRotationSaver(IRotationSaver rotationSaver)
-        {
-        }
-
-        public void SetFactories(ISignatureFactory signatureFactory, IAnnotationFactory annotationFactory, IBarcodeLabelsFactory barcodeLabelsFactory, IGraphicLayerFactory graphicLayerFactory, string fileName)
-        {
-        }
-
-        public void AddUpdateMask(EUpdateFlag flag)
-        {
-        }
-
-        public void Show(Stream stream)
-        {
-        }
-
-        public void Clear(bool isClose)
-        {
-        }
 
         public AdornerLayer GetAdornerLayer(AdornerLayerType type)
         {
@@ -271,7 +241,7 @@ namespace Welletec.Pilot.XpsRender.Viewer
     /// The preview of one document: its render model, its annotation and signature view models
     /// and its side tabs.
     /// </summary>
-    public class XpsPreviewModel : PropertyChangedBase, IPreviewModel
+    public class XpsPreviewModel : PreviewModelBase
     {
         public XpsPreviewModel(AnnotationHandler annotationHandler, SignatureHandler signatureHandler, IPrintDialogFactory printDialogFactory, IAnnotationProxy annotationProxy, IRenderHostApp hostApp, IToolbar toolbar)
         {
@@ -281,16 +251,6 @@ namespace Welletec.Pilot.XpsRender.Viewer
         }
 
         public XpsRenderViewModel XpsRenderViewModel { get; private set; }
-
-        public string FilePath { get; set; }
-
-        public bool IsReadOnly { get; set; }
-
-        public virtual int SelectedTabIndex { get; set; }
-
-        public ISignatureViewModel SignatureViewModel { get; set; }
-
-        public IAnnotationViewModel AnnotationViewModel { get; set; }
 
         protected void AddTab(TabItem tab)
         {
@@ -303,6 +263,23 @@ namespace Welletec.Pilot.XpsRender.Viewer
         public virtual void SaveSettings()
         {
         }
+    }
+
+    /// <summary>
+    /// What the render and preview models share as preview models: the values they keep, and
+    /// loading and showing, which draw nothing here.
+    /// </summary>
+    public abstract class PreviewModelBase : PropertyChangedBase, IPreviewModel
+    {
+        public string FilePath { get; set; }
+
+        public bool IsReadOnly { get; set; }
+
+        public virtual int SelectedTabIndex { get; set; }
+
+        public ISignatureViewModel SignatureViewModel { get; set; }
+
+        public IAnnotationViewModel AnnotationViewModel { get; set; }
 
         public void SetRotationSaver(IRotationSaver rotationSaver)
         {

@@ -74,7 +74,8 @@ namespace Welletec.Pilot.LoodsmanViewer
         private void OnShowPreview(object sender, EventArgs e)
         {
             var menu = new ContextMenu();
-            for (var index = 0; index < _fullScreenDataAdapter.GetFileCount(); index++)
+            var fileCount = _fullScreenDataAdapter.GetFileCount();
+            for (var index = 0; index < fileCount; index++)
             {
                 var documentIndex = index;
                 var item = new MenuItem { Header = _fullScreenDataAdapter.GetFileInfo(index).Title };
