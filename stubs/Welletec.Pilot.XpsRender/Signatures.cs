@@ -1,13 +1,19 @@
 // Stand-in for the XPS renderer and viewer library (assembly Welletec.Pilot.XpsRender), namespace
 // Welletec.Pilot.XpsRender.Signatures: the signature handler, view model and helpers, with the
-// members that the project calls. Plain: nothing is signed, and a file holds no signatures here.
+// members that the project calls. Signature requests are kept in a part of the package, and signing
+// records the time of signing; no certificate is used, so nothing is signed cryptographically and no
+// signature reads as valid.
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.IO;
+using System.IO.Packaging;
+using System.Linq;
 using System.Windows.Xps.Packaging;
+using System.Xml.Linq;
 using Welletec.Pilot.Common;
 using Welletec.Pilot.XpsRender.BarcodeLabels;
+using Welletec.Pilot.XpsRender.Tools;
 
 namespace Welletec.Pilot.XpsRender.Signatures
 {
@@ -122,8 +128,16 @@ namespace Welletec.Pilot.XpsRender.Signatures
             get { return SignaturesCollection.Count > 0; }
         }
 
+        /// <summary>
+        /// Shows the signatures and signature requests of a package stream.
+        /// </summary>
         public virtual void Load(Stream stream)
         {
+            SignaturesCollection.Clear();
+            foreach (var signature in new XpsSignaturesHelper(null).GetSignatureDisplayParams(stream))
+            {
+                SignaturesCollection.Add(signature);
+            }
         }
 
         public void SetIsReadOnly(bool isReadOnly)
@@ -138,8 +152,14 @@ namespace Welletec.Pilot.XpsRender.Signatures
         }
     }
 
+    /// <summary>
+    /// Keeps the signature requests of a package in its part /SignatureDefinitions.xml, one element
+    /// each, with the time of signing once signed.
+    /// </summary>
     public class XpsSignaturesHelper
     {
+        private const string RelationshipType = "http://schemas.microsoft.com/xps/2005/06/signature-definitions";
+
         public XpsSignaturesHelper(ISignatureProxy signatureProxy)
         {
         }
@@ -154,19 +174,72 @@ namespace Welletec.Pilot.XpsRender.Signatures
 
         public void RemoveSignaturesAndDefinitions(Stream package)
         {
+            ChangeRequests(package, requests => requests.RemoveNodes());
         }
 
         public void AddDefinitions(List<XpsSignatureDefinition> signatureDefinitions, Stream package)
         {
+            var added = new List<XElement>();
+            foreach (var definition in signatureDefinitions)
+            {
+                added.Add(new XElement("Request", new XAttribute("SpotId", definition.SpotId), new XAttribute("RequestedSigner", definition.RequestedSigner),
+                    new XAttribute("Intent", definition.Intent), new XAttribute("SignBy", definition.SignBy)));
+            }
+            ChangeRequests(package, requests => requests.Add(added));
         }
 
         public Collection<SignatureDisplayParams> GetSignatureDisplayParams(Stream package)
         {
-            return new Collection<SignatureDisplayParams>();
+            using (var opened = Package.Open(package, FileMode.Open, FileAccess.Read))
+            {
+                return new Collection<SignatureDisplayParams>(ReadRequests(opened).Elements().Select(request => new SignatureDisplayParams
+                {
+                    SignerId = (Guid)request.Attribute("SpotId"),
+                    RequestedSigner = (string)request.Attribute("RequestedSigner"),
+                    Role = (string)request.Attribute("Intent"),
+                    IsSigned = request.Attribute("SignDate") != null,
+                    SignDate = (string)request.Attribute("SignDate")
+                }).ToList());
+            }
         }
 
         public void SignAs(Collection<SignatureDisplayParams> signatures, Stream package)
         {
+            var signDate = DateTime.Now;
+            ChangeRequests(package, requests =>
+            {
+                foreach (var request in requests.Elements().Where(element => signatures.Any(signature => signature.SignerId == (Guid)element.Attribute("SpotId"))))
+                {
+                    request.SetAttributeValue("SignDate", signDate);
+                }
+            });
+        }
+
+        private static XElement ReadRequests(Package package)
+        {
+            using (var stream = GetStream(package, false))
+            {
+                return stream == null ? new XElement("SignatureDefinitions") : XElement.Load(stream);
+            }
+        }
+
+        private static void ChangeRequests(Stream package, Action<XElement> change)
+        {
+            using (var opened = Package.Open(package, FileMode.Open, FileAccess.ReadWrite))
+            {
+                var requests = ReadRequests(opened);
+                change(requests);
+                using (var stream = GetStream(opened, true))
+                {
+                    requests.Save(stream);
+                }
+            }
+        }
+
+        private static Stream GetStream(Package package, bool create)
+        {
+            return XpsTools.GetStreamInPackage(package, RelationshipType, "/SignatureDefinitions.xml",
+                "application/vnd.ms-package.xps-signaturedefinitions+xml", create);
         }
     }
 

@@ -188,10 +188,11 @@ namespace Welletec.Pilot.XpsRender.Tools
     public static class IsolatedMerger
     {
         /// <summary>
-        /// Plain: draws no labels into the destination.
+        /// Plain: the labels are not drawn into the pages; the destination is the source as it is.
         /// </summary>
         public static void MergeTextBlockAndBarcode(string sourceXpsFileName, string destXpsFileName)
         {
+            File.Copy(sourceXpsFileName, destXpsFileName, true);
         }
     }
 }

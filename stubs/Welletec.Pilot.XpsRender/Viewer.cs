@@ -293,8 +293,16 @@ namespace Welletec.Pilot.XpsRender.Viewer
         {
         }
 
+        /// <summary>
+        /// Draws nothing; the signature view model reads the document's signatures.
+        /// </summary>
         public void Show(Stream stream)
         {
+            var signatureViewModel = SignatureViewModel as SignatureViewModel;
+            if (signatureViewModel != null)
+            {
+                signatureViewModel.Load(stream);
+            }
         }
 
         public virtual void Clear(bool isClose = false)

@@ -48,6 +48,20 @@ namespace Visualizer.Tests
         }
 
         [Fact]
+        public void MergeGivesTheDestinationAndReportsAMissingSource()
+        {
+            var path = TestFiles.CreatePackage();
+            var destination = TestFiles.NewPath();
+            var plugin = new XpsTextBlockAndBarcode();
+            plugin.AddTextBlockAndBarcode(path, Labels, "<Barcode>4600</Barcode>");
+
+            Assert.True(plugin.MergeTextBlockAndBarcode(path, destination), plugin.GetLastError());
+            Assert.Equal(Labels, TestFiles.ReadBarcodeLabels(destination).TextLabels);
+            Assert.False(plugin.MergeTextBlockAndBarcode(TestFiles.NewPath(), destination));
+            Assert.NotEmpty(plugin.GetLastError());
+        }
+
+        [Fact]
         public void UpdateSavesTheLabelsWithArialWhereNoFontIsSet()
         {
             var path = TestFiles.CreatePackage();

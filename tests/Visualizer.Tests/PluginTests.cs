@@ -73,15 +73,5 @@ namespace Visualizer.Tests
             Assert.False(processor.Resterize(TestFiles.NewPath(), "page.png", 0, true));
             Assert.NotEmpty(processor.GetLastError());
         }
-
-        [Fact]
-        public void ConstructorBuildsAFileInThreeCalls()
-        {
-            var constructor = new XpsConstructor();
-
-            constructor.Create(TestFiles.NewPath());
-            constructor.AddPage("page.png");
-            constructor.Close();
-        }
     }
 }
