@@ -64,7 +64,9 @@ namespace Welletec.Pilot.PrintService
         private string CopyFileWithoutFlags(string path)
         {
             string fileName = Path.GetFileName(path);
-            if (File.Exists(fileName))
+            // A file of the same name in the working directory is deleted, unless it is the
+            // document to print itself.
+            if (File.Exists(fileName) && !string.Equals(Path.GetFullPath(fileName), Path.GetFullPath(path), StringComparison.OrdinalIgnoreCase))
             {
                 File.Delete(fileName);
             }            
@@ -116,11 +118,13 @@ namespace Welletec.Pilot.PrintService
                 catch (ThreadAbortException)
                 {
                 }
-                catch (OutOfMemoryException)
+                catch (OutOfMemoryException e)
                 {
+                    MessageBox.Show(e.Message);
                 }
-                catch (Exception)
+                catch (Exception e)
                 {
+                    MessageBox.Show(e.Message);
                 }
 
             }

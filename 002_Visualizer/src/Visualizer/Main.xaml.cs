@@ -49,6 +49,13 @@ namespace Visualizer
             Dispatcher.Thread.CurrentUICulture = new System.Globalization.CultureInfo("ru");
             // Unhandled UI exceptions go to the dialog service; the handler does not set Handled.
             Dispatcher.UnhandledException += ShowException;
+            // Released while the control is out of the tree, and taken again when it comes back.
+            Unloaded += (sender, args) => Dispatcher.UnhandledException -= ShowException;
+            Loaded += (sender, args) =>
+            {
+                Dispatcher.UnhandledException -= ShowException;
+                Dispatcher.UnhandledException += ShowException;
+            };
             _factory = new ExternalViewerModelFactory();                                    
 
             InitializeComponent();

@@ -138,7 +138,10 @@ namespace Visualizer
                     return;
                 }
 
-                if (barcodeForXps != null)
+                // Without a barcode in the document, the new one is saved as given.
+                if (barcodeForXps != null && string.IsNullOrEmpty(args.Barcode))
+                    modifier.SaveBarcode(barcodeForXps);
+                else if (barcodeForXps != null)
                 {
                     // Offsets are parsed with the invariant culture so that a locale using a comma
                     // decimal separator cannot change the numbers read.

@@ -28,6 +28,13 @@ namespace Visualizer
             System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("ru");
             System.Threading.Thread.CurrentThread.CurrentUICulture = new System.Globalization.CultureInfo("ru");
             Dispatcher.UnhandledException += ShowException;
+            // Released while the control is out of the tree, and taken again when it comes back.
+            Unloaded += (sender, args) => Dispatcher.UnhandledException -= ShowException;
+            Loaded += (sender, args) =>
+            {
+                Dispatcher.UnhandledException -= ShowException;
+                Dispatcher.UnhandledException += ShowException;
+            };
 			InitializeComponent();
             InitViewModel();
 		}

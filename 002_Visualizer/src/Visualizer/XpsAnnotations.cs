@@ -19,8 +19,8 @@ namespace Visualizer
 
         public void Open(string fileName)
         {
-            using (var fileStream = File.Open(fileName, FileMode.Open, FileAccess.ReadWrite))
-            using (var store = new AnnotationsStore(fileStream, FileAccess.ReadWrite))
+            using (var fileStream = File.Open(fileName, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
+            using (var store = new AnnotationsStore(fileStream, FileAccess.Read))
             {
                 LoadAnnotationList(store.GetAnnotations());
             }

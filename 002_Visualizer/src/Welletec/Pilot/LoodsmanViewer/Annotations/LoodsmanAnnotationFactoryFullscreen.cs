@@ -82,9 +82,9 @@ namespace Welletec.Pilot.LoodsmanViewer.Annotations
         }
 
         /// <summary>
-        /// The index is read once so Start and Finish refer to the same document even if the
-        /// current index changes mid-save. masterModel defaults to null in the factory and is
-        /// dereferenced here.
+        /// The index is read once so Start and Finish, or Cancel on a failure, refer to the same
+        /// document even if the current index changes mid-save. masterModel defaults to null in
+        /// the factory and is dereferenced here.
         /// </summary>
         private void SaveToDbInternal(IEnumerable<Annotation> annotations)
         {
@@ -92,22 +92,30 @@ namespace Welletec.Pilot.LoodsmanViewer.Annotations
             {
                 int index = _masterModel.CurrentDocIndex;
                 _fullScreenDataAdapter.StartSaveFile(index);
-                using (Package package = Package.Open(_filePath, FileMode.Open, FileAccess.ReadWrite))
-                using (AnnotationsStore store = new AnnotationsStore(package))
-                    foreach (Annotation annotation in annotations)
-                    {
-                        // An existing annotation is deleted and re-added, which replaces the
-                        // stored copy with the edited one.
-                        if (store.GetAnnotation(annotation) == null)
+                try
+                {
+                    using (Package package = Package.Open(_filePath, FileMode.Open, FileAccess.ReadWrite))
+                    using (AnnotationsStore store = new AnnotationsStore(package))
+                        foreach (Annotation annotation in annotations)
                         {
-                            store.AddAnnotation(annotation);
+                            // An existing annotation is deleted and re-added, which replaces the
+                            // stored copy with the edited one.
+                            if (store.GetAnnotation(annotation) == null)
+                            {
+                                store.AddAnnotation(annotation);
+                            }
+                            else
+                            {
+                                store.DeleteAnnotation(annotation);
+                                store.AddAnnotation(annotation);
+                            }
                         }
-                        else
-                        {
-                            store.DeleteAnnotation(annotation);
-                            store.AddAnnotation(annotation);
-                        }
-                    }
+                }
+                catch (Exception)
+                {
+                    _fullScreenDataAdapter.CancelSaveFile(index);
+                    throw;
+                }
                 _fullScreenDataAdapter.FinishSaveFile(index);
             }
         }
@@ -121,9 +129,17 @@ namespace Welletec.Pilot.LoodsmanViewer.Annotations
             {
                 int index = _masterModel.CurrentDocIndex;
                 _fullScreenDataAdapter.StartSaveFile(index);
-                using (Package package = Package.Open(_filePath, FileMode.Open, FileAccess.ReadWrite))
-                using (AnnotationsStore store = new AnnotationsStore(package))
-                    store.DeleteAnnotation(annotation);
+                try
+                {
+                    using (Package package = Package.Open(_filePath, FileMode.Open, FileAccess.ReadWrite))
+                    using (AnnotationsStore store = new AnnotationsStore(package))
+                        store.DeleteAnnotation(annotation);
+                }
+                catch (Exception)
+                {
+                    _fullScreenDataAdapter.CancelSaveFile(index);
+                    throw;
+                }
                 _fullScreenDataAdapter.FinishSaveFile(index);
             }
         }

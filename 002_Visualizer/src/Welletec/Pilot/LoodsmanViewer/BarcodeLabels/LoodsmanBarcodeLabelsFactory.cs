@@ -194,7 +194,7 @@ namespace Welletec.Pilot.LoodsmanViewer.BarcodeLabels
         /// <summary>
         /// Does nothing when read-only. The importer normalises the barcode and fonts first; labels
         /// are saved before the barcode, then the model reloads the file so the view shows the
-        /// saved parts.
+        /// saved parts. An error of the importer is thrown to the caller, and nothing is saved.
         /// </summary>
         public void Update(string textblocks, string barcode)
         {
@@ -202,6 +202,8 @@ namespace Welletec.Pilot.LoodsmanViewer.BarcodeLabels
             var importer = new LoodsmanCreateModelBarcodeLabelsImporter(textblocks, barcode);
             importer.OnLoaded += (sender, args) =>
             {
+                if (args.Error != null)
+                    throw args.Error;
                 SaveLabels(args.TextLabels);
                 SaveBarcode(args.Barcode);
                 if (_model != null)

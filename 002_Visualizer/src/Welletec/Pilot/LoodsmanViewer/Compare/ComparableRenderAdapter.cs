@@ -62,8 +62,10 @@ namespace Welletec.Pilot.LoodsmanViewer.Compare
 
         public void EnableComparisionMode()
         {
-            // Every Enable call adds the handlers again; Enable and Disable calls must come in
-            // pairs, or pages get drawn more than once.
+            // A second Enable call, for a document that stayed in comparison, does not add the
+            // handlers twice.
+            _renderViewModel.OnPageViewLoaded -= OnPageViewLoaded;
+            _renderViewModel.OnZoomChangedDirectionWatcher -= OnOnZoomChangedDirectionWatcher;
             _renderViewModel.OnPageViewLoaded += OnPageViewLoaded;
             _renderViewModel.OnZoomChangedDirectionWatcher += OnOnZoomChangedDirectionWatcher;
             // Rotation stays off while comparing, because difference positions are tied to the
@@ -237,9 +239,10 @@ namespace Welletec.Pilot.LoodsmanViewer.Compare
 
         public void Dispose()
         {
-            // Dispose only turns off comparison mode; scroll bar handlers stay until
-            // RemoveDiffAdorner is called.
+            // Turns off comparison mode and releases the scroll bar handlers that drawing added.
             DisableComparisionMode();
+            Viewer.GetVerticalScrollBar().SizeChanged -= OnVerticatlScrollSizeChanged;
+            Viewer.GetHorizontalScrollBar().SizeChanged -= OnHorizontalScrollSizeChanged;
         }
     }
 }

@@ -92,14 +92,17 @@ namespace Welletec.Pilot.LoodsmanViewer.Compare
             foreach (var document in _documentsInComparing)
             {
                 document.EnableComparisionMode();
+                // A document that stayed in comparison already has these handlers.
+                document.ZoomChangedSync -= SynchronizeZoom;
+                document.ScrollViewer.ScrollChanged -= SynchronizeScroll;
                 document.ZoomChangedSync += SynchronizeZoom;
                 document.ScrollViewer.ScrollChanged += SynchronizeScroll;
                 document.StartComparison(IsAuto, true);
             }
-            if (IsAuto)
+            // RunWorkerAsync throws if the worker is still busy, so a compare is not started again
+            // before the last one completes.
+            if (IsAuto && !_compareBackgroundWorker.IsBusy)
             {
-                // RunWorkerAsync throws if the worker is still busy, so a compare must not be
-                // started again before the last one completes.
                 _compareBackgroundWorker.RunWorkerAsync();
             }
         }
@@ -150,8 +153,9 @@ namespace Welletec.Pilot.LoodsmanViewer.Compare
             {
                 document.StartComparison(true, true);
             }
-            // Also throws if a comparison is still running.
-            _compareBackgroundWorker.RunWorkerAsync();
+            // A comparison that is still running is left to complete.
+            if (!_compareBackgroundWorker.IsBusy)
+                _compareBackgroundWorker.RunWorkerAsync();
         }
 
         private void EndCompareProcess()
