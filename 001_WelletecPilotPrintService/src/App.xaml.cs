@@ -56,7 +56,7 @@ namespace Welletec.Pilot.PrintService
                 fs.CopyTo(stream);
                 using (fs)
                 {
-                    PrintiXpsAsync(stream, printerUserSettings, barcodeLabels, _fileName);
+                    PrintXpsAsync(stream, printerUserSettings, barcodeLabels, _fileName);
                 }
             }
         }
@@ -86,7 +86,7 @@ namespace Welletec.Pilot.PrintService
             return attributes & ~attributesToRemove;
         }
 
-        private void PrintiXpsAsync(MemoryStream documentStream, PrinterUserSettings printerUserSettings, BarcodeLabelContent barcodeLabels, string fileName)
+        private void PrintXpsAsync(MemoryStream documentStream, PrinterUserSettings printerUserSettings, BarcodeLabelContent barcodeLabels, string fileName)
         {
             
             var thread = new Thread(() => PrintXpsDocumentFile(documentStream, printerUserSettings, fileName, barcodeLabels))
@@ -108,9 +108,9 @@ namespace Welletec.Pilot.PrintService
                 {
                     var printSender = new PrintSender();
                     var zeroLine = new Welletec.Pilot.XpsRender.Tools.XpsZeroLineDeleter();
-                    var ms1 = zeroLine.FixZeroLine(documentStream);
-                    var ms2 = XpsTools.InjectBarcodeLabels(ms1, barcodeLabels);
-                    jobName = printSender.Print(ms2, printerUserSettings);
+                    var fixedStream = zeroLine.FixZeroLine(documentStream);
+                    var labeledStream = XpsTools.InjectBarcodeLabels(fixedStream, barcodeLabels);
+                    jobName = printSender.Print(labeledStream, printerUserSettings);
                 }
                 catch (PrintingCanceledException)
                 {
