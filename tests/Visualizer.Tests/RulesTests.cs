@@ -62,7 +62,7 @@ namespace Visualizer.Tests
             Assert.True(signed.HaveSignDate);
             Assert.Equal(new DateTime(2020, 2, 1, 10, 30, 0), signed.SignDate);
             Assert.True(unreadable.HaveSignDate);
-            Assert.Equal(new DateTime(0), unreadable.SignDate);
+            Assert.Equal(DateTime.MinValue, unreadable.SignDate);
             Assert.False(requested.HaveSignDate);
         }
 

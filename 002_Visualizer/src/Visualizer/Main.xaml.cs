@@ -23,12 +23,12 @@ namespace Visualizer
         /// Static, so every Plugin instance overwrites it and all of them show errors through the
         /// last one created.
         /// </summary>
-        private static ExceptionDialog.IDialogService DialogService;
+        private static ExceptionDialog.IDialogService _dialogService;
         private readonly System.Windows.Threading.Dispatcher _dispatcher;  
         private readonly IExternalViewerModelFactory _factory;      
         IExternalViewerModel _viewModel;     
         bool _wasEmpty;
-        private IModelWorker _modelWoreker;
+        private IModelWorker _modelWorker;
 
         public Plugin()
         {
@@ -39,7 +39,7 @@ namespace Visualizer
             //Инициализация сериализатора настроек раскладки
             LayoutSerializer.SetApplicationSettingsSerializer(new SettingsSerializer(new SettingsStoreFactory(null), new List<Type>(), "LoodsmanExternalViewer"));
 
-            DialogService = new ExceptionDialog.DialogService();
+            _dialogService = new ExceptionDialog.DialogService();
             // Culture is forced to Russian on both the constructing thread and the dispatcher
             // thread, which affects formatting and parsing, for example the DateTime.TryParse in
             // Signature.
@@ -68,18 +68,18 @@ namespace Visualizer
 
         public void Initialize(ILoodsmanApi loodsmanApi, IUserExternal user, IFullScreenDataAdapterHolder fullScreenDataAdapterHolder, Tools.LoodsmanPreviewType type)
         {
-            _modelWoreker = new ModelWorker(user, loodsmanApi, _dispatcher);
+            _modelWorker = new ModelWorker(user, loodsmanApi, _dispatcher);
             _viewModel = DataContext as IExternalViewerModel;
             // The view model is rebuilt when none is bound or when the empty placeholder was
             // shown; otherwise the existing document view is kept.
             if (_viewModel == null || _wasEmpty)
             {    
-                _viewModel = _factory.GetDocumentView(_modelWoreker, fullScreenDataAdapterHolder, type);
+                _viewModel = _factory.GetDocumentView(_modelWorker, fullScreenDataAdapterHolder, type);
                 DataContext = _viewModel;  
             }        
             // The dialog parent is the host's window handle, so exception dialogs open over the
             // host window.
-            DialogService.SetParentWindow(new IntPtr(_modelWoreker.LoodsmanHandler.GetWindowHandle()));                   
+            _dialogService.SetParentWindow(new IntPtr(_modelWorker.LoodsmanHandler.GetWindowHandle()));                   
         }
 
         public void LoadFile(string fileName, bool readOnly)
@@ -115,12 +115,12 @@ namespace Visualizer
 
         public int GetSignatureCount()
         {
-            return _modelWoreker.GetSignatureCount();
+            return _modelWorker.GetSignatureCount();
         }
 
         public ISignature GetSignature(int index)
         {
-            return _modelWoreker.GetSignature(index);
+            return _modelWorker.GetSignature(index);
         }    
 
         private void ShowEmpty()
@@ -140,7 +140,7 @@ namespace Visualizer
 
         private void ShowException(object sender, DispatcherUnhandledExceptionEventArgs e)
         {
-            DialogService.ShowException(e);
+            _dialogService.ShowException(e);
         }
     }
 
@@ -180,9 +180,9 @@ namespace Visualizer
             get
             {
                 DateTime signedTime;
-                // An unparseable date yields DateTime with zero ticks instead of throwing, so
-                // HaveSignDate can be true while SignDate is that zero value.
-                return DateTime.TryParse(_signatureDisplayParam.SignDate, out signedTime) ? signedTime : new DateTime(0);
+                // An unparseable date yields DateTime.MinValue instead of throwing, so
+                // HaveSignDate can be true while SignDate is that minimum.
+                return DateTime.TryParse(_signatureDisplayParam.SignDate, out signedTime) ? signedTime : DateTime.MinValue;
             }
         }
 

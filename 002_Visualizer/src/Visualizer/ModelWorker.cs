@@ -127,14 +127,14 @@ namespace Visualizer
 
             // Defaults to IntPtr.Zero, which the printer dialog factory receives if no handle is
             // taken.
-            IntPtr collieryLoodsmanWindowHandle = new IntPtr();
+            IntPtr loodsmanWindowHandle = IntPtr.Zero;
 
             if (_loodsman != null)
             {
-                collieryLoodsmanWindowHandle = new IntPtr(_loodsman.GetWindowHandle());
+                loodsmanWindowHandle = new IntPtr(_loodsman.GetWindowHandle());
             }
 
-            externalViewer.InitModel(_user, _annotationHandler, _signatureHandler, new Tools.PrinterDialogFactory(collieryLoodsmanWindowHandle), _dispatcher);
+            externalViewer.InitModel(_user, _annotationHandler, _signatureHandler, new Tools.PrinterDialogFactory(loodsmanWindowHandle), _dispatcher);
         }
 
         public void Clear(IExternalViewerModel externalViewer)

@@ -75,7 +75,7 @@ namespace Visualizer
         /// </summary>
         public void InitRenderView()
         {
-            XpsRenderModel = new XpsRenderViewModel(new PrinterDialogFactory(new IntPtr(0)),
+            XpsRenderModel = new XpsRenderViewModel(new PrinterDialogFactory(IntPtr.Zero),
                 new BaseAnnotationProxy(), this, new Toolbar(),
                 RenderMode.Normal);
             XpsRenderModel.AnnotationViewModel = new EditModeAnnotationViewModel();
@@ -110,8 +110,8 @@ namespace Visualizer
             {
                 // Not disposed with the file: the importer reads this copy after the file is closed.
                 var ms = IoUtils.CreateMemoryStream(stream);
-                var annFact = new LoodsmanCreateBarcodeLabelsFactory(fileName, textBlock, barcode);
-                XpsRenderModel.SetFactories(null, null, annFact, 
+                var labelsFactory = new LoodsmanCreateBarcodeLabelsFactory(fileName, textBlock, barcode);
+                XpsRenderModel.SetFactories(null, null, labelsFactory, 
                     new LoodsmanViewerGraphicLayerFactory(fileName, ms, null, false),
                     fileName);
 
@@ -122,7 +122,7 @@ namespace Visualizer
                     barcodeForXps = XpsWriter.GetBarcode(xBarcode, xBarcode.Value);
                 }
                 importer = new LoodsmanBarcodeLabelsImporter(ms);
-                modifier = annFact.GetModifier();
+                modifier = labelsFactory.GetModifier();
             }
 
             // The handler is attached before LoadAsync starts, so the loaded event cannot be

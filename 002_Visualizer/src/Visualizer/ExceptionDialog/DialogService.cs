@@ -14,7 +14,7 @@ namespace Visualizer.ExceptionDialog
     /// </summary>
     class DialogService : IDialogService
     {
-        private IntPtr _windowHandler;
+        private IntPtr _windowHandle;
 
         public void ShowException(DispatcherUnhandledExceptionEventArgs e)
         {
@@ -44,7 +44,7 @@ namespace Visualizer.ExceptionDialog
             var dlg = new Welletec.Pilot.VisualElements.Dialogs.ExceptionDialog();
             dlg.DataContext = context;
             var wih = new WindowInteropHelper(dlg);
-            wih.Owner = _windowHandler;
+            wih.Owner = _windowHandle;
 
             dlg.ShowDialog();
         }
@@ -60,7 +60,7 @@ namespace Visualizer.ExceptionDialog
 
                 var dlg = new Welletec.Pilot.VisualElements.Dialogs.ExceptionDialog { DataContext = context };
                 var wih = new WindowInteropHelper(dlg);
-                wih.Owner = _windowHandler;
+                wih.Owner = _windowHandle;
 
                 dlg.ShowDialog();
             }
@@ -69,9 +69,9 @@ namespace Visualizer.ExceptionDialog
             }
         }
 
-        public void SetParentWindow(IntPtr windowHandler)
+        public void SetParentWindow(IntPtr windowHandle)
         {
-            _windowHandler = windowHandler;
+            _windowHandle = windowHandle;
         }
     }
 }

@@ -18,6 +18,6 @@ namespace Visualizer.ExceptionDialog
         /// <summary>
         /// Must be set before showing dialogs, because the handle becomes the owner of each dialog.
         /// </summary>
-        void SetParentWindow(IntPtr windowHandler);
+        void SetParentWindow(IntPtr windowHandle);
     }
 }

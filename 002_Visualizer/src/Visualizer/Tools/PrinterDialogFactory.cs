@@ -8,11 +8,11 @@ namespace Visualizer.Tools
 {
     public class PrinterDialogFactory : UsualPrintDialogFactory
     {
-        private readonly IntPtr _handler;
+        private readonly IntPtr _windowHandle;
 
-        public PrinterDialogFactory(IntPtr handler)
+        public PrinterDialogFactory(IntPtr windowHandle)
         {
-            _handler = handler;
+            _windowHandle = windowHandle;
         }
 
         /// <summary>
@@ -26,7 +26,7 @@ namespace Visualizer.Tools
             var wih = new WindowInteropHelper(printerDialog);
             // Setting Owner before ShowDialog is what ties the modal dialog to the host window
             // handle.
-            wih.Owner = _handler;
+            wih.Owner = _windowHandle;
 
             return printerDialog;
         }
