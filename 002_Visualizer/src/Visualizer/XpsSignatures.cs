@@ -174,9 +174,9 @@ namespace Visualizer
             }
 
             public Collection<SignatureDisplayParams> GetSignableCollection(
-                Collection<SignatureDisplayParams> signatureDisplayParamses)
+                Collection<SignatureDisplayParams> signatureDisplayParams)
             {
-                return signatureDisplayParamses;
+                return signatureDisplayParams;
             }
         }
     }

@@ -15,12 +15,12 @@ namespace ExternalViewer.Signatures
     /// </summary>
     class LoodsmanSignatureProxy : ISignatureProxy
     {
-        private readonly IUser _mUser;
+        private readonly IUser _user;
         private readonly TShowSignMode _displaySignatureMode;
 
         public LoodsmanSignatureProxy(IUser user, TShowSignMode displaySignatureMode)
         {
-            _mUser = user;
+            _user = user;
             _displaySignatureMode = displaySignatureMode;
         }
 
@@ -33,8 +33,8 @@ namespace ExternalViewer.Signatures
         /// <returns>true - подписать возможно, false - нет возможности</returns>
         public bool CanSign(XpsSignatureDefinition sd)
         {
-            string xuserid = _mUser.GetLogin();
-            var id = Utils.LoginToGuid(xuserid);
+            string login = _user.GetLogin();
+            var id = Utils.LoginToGuid(login);
             // A definition without a SpotId never matches, because a Guid never equals a null
             // Guid?.
             return id.Equals(sd.SpotId);
@@ -42,7 +42,7 @@ namespace ExternalViewer.Signatures
 
         public bool CanSign(SignatureDisplayParams signatureDisplayParam)
         {
-            var id = Utils.LoginToGuid(_mUser.GetLogin());
+            var id = Utils.LoginToGuid(_user.GetLogin());
             // All four conditions must hold: the ids match, signing is allowed, the entry is
             // checked, and it is not already signed.
             return id.Equals(signatureDisplayParam.SignerId) && signatureDisplayParam.CanUserSign && signatureDisplayParam.IsChecked && !signatureDisplayParam.IsSigned;
@@ -111,9 +111,9 @@ namespace ExternalViewer.Signatures
         /// Returns the input collection itself, unfiltered, so every entry is treated as signable
         /// here.
         /// </summary>
-        public Collection<SignatureDisplayParams> GetSignableCollection(Collection<SignatureDisplayParams> signatureDisplayParamses)
+        public Collection<SignatureDisplayParams> GetSignableCollection(Collection<SignatureDisplayParams> signatureDisplayParams)
         {
-            return signatureDisplayParamses;
+            return signatureDisplayParams;
         }
     }
 }

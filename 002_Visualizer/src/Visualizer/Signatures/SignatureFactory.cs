@@ -14,16 +14,16 @@ namespace Visualizer.Signatures
     /// </summary>
     class LoodsmanSignatureFactory : ISignatureFactory
     {
-        private readonly Tools.IUser _mUser;
-        private readonly Tools.ILoodsman _mLoodsman;
-        private readonly IDocumentChangedListener _mDdocumentChangedListener;
+        private readonly Tools.IUser _user;
+        private readonly Tools.ILoodsman _loodsman;
+        private readonly IDocumentChangedListener _documentChangedListener;
         private readonly TShowSignMode _displaySignatureMode;
 
         public LoodsmanSignatureFactory(Tools.IUser user, Tools.ILoodsman loodsman, IDocumentChangedListener documentChangedListener, TShowSignMode displaySignatureMode)
         {
-            _mUser = user;
-            _mLoodsman = loodsman;
-            _mDdocumentChangedListener = documentChangedListener;
+            _user = user;
+            _loodsman = loodsman;
+            _documentChangedListener = documentChangedListener;
             _displaySignatureMode = displaySignatureMode;
         }
 
@@ -31,7 +31,7 @@ namespace Visualizer.Signatures
 
         public ISignatureProxy GetProxy()
         {
-            return new LoodsmanSignatureProxy(_mUser, _displaySignatureMode);
+            return new LoodsmanSignatureProxy(_user, _displaySignatureMode);
         }
 
         public ISignatureBuilder GetBuilder(ISignatureManager signatureManager, IExceptionListener exceptionListener, ISignaturesLoadedListener loadedListener)
@@ -42,12 +42,12 @@ namespace Visualizer.Signatures
 
         public ISignatureDefinitionDlgPicker GetDefinitionDlgPicker()
         {
-            return new LoodsmanAddDefinitionDlgPicker(_mLoodsman, _mDdocumentChangedListener);
+            return new LoodsmanAddDefinitionDlgPicker(_loodsman, _documentChangedListener);
         }
 
         public ISigningListener GetSigningListener(ISignaturesLoadedListener onSignaturesLoadedListener)
         {
-            return new LoodsmanSigningListener(onSignaturesLoadedListener, _mDdocumentChangedListener);
+            return new LoodsmanSigningListener(onSignaturesLoadedListener, _documentChangedListener);
         }
         #endregion
 
@@ -81,7 +81,7 @@ namespace Visualizer.Signatures
             _docChangedListener.OnSignaturesChanged(digitalSignature, stream, stream != null);
         }
 
-        public void AddDefinition(SignatureDisplayParams signDispalyParam, System.IO.Stream xpsStreamForSigning)
+        public void AddDefinition(SignatureDisplayParams signDisplayParam, System.IO.Stream xpsStreamForSigning)
         {
             
         }

@@ -19,7 +19,7 @@ namespace Welletec.Pilot.LoodsmanViewer.Annotations
     /// </summary>
     internal class LoodsmanAnnotationFactory : IAnnotationFactory
     {
-        private readonly IUser _mUser;
+        private readonly IUser _user;
 
         #region Settings
 
@@ -33,7 +33,7 @@ namespace Welletec.Pilot.LoodsmanViewer.Annotations
         public LoodsmanAnnotationFactory(IUser user, string filePath, object lockObject, ILoodsman loodsman, Dispatcher dispatcher)
         {
             _filePath = filePath;
-            _mUser = user;
+            _user = user;
             _lockObject = lockObject;
             _loodsman = loodsman;
             _dispatcher = dispatcher;
@@ -45,7 +45,7 @@ namespace Welletec.Pilot.LoodsmanViewer.Annotations
         /// </summary>
         public IAnnotationManager GetManager(IDocumentViewer documentViewerEx, IAnnotationProxy annotationProxy, bool isReadonly)
         {
-            var annotationFileProxy = new LoodsmanAnnotationProxy(_mUser, isReadonly);
+            var annotationFileProxy = new LoodsmanAnnotationProxy(_user, isReadonly);
             AdornerLayer adornerLayer = AdornerLayer.GetAdornerLayer((FrameworkElement)documentViewerEx.DocumentScrollViewer.Content);
             var annotationServiceHelper = new AnnotationServiceHelper(documentViewerEx as DocumentViewerEx, adornerLayer);
             var annotationAdornerHelper = new AnnotationAdornerHelper(documentViewerEx as DocumentViewerEx, adornerLayer, annotationFileProxy, isReadonly);
