@@ -118,7 +118,7 @@ namespace Visualizer.Tests
         public void PreviousVersionIsTheOneMadeJustBeforeTheShownFile()
         {
             var history = new HistoryViewModel(new FullScreenDataAdapter(new FullScreenData()), null);
-            history.RecieveHistory(0);
+            history.ReceiveHistory(0);
 
             history.SetCurrentVersion("doc0.xps");
             Assert.Equal("doc0.v0.xps", history.GetPreviousVersion());
@@ -132,7 +132,7 @@ namespace Visualizer.Tests
         public void DocumentWithoutVersionsHasNoPreviousVersion()
         {
             var history = new HistoryViewModel(new FullScreenDataAdapter(new FullScreenData()), null);
-            history.RecieveHistory(1);
+            history.ReceiveHistory(1);
             history.SetCurrentVersion("doc1.xps");
 
             Assert.Empty(history.Items);

@@ -28,7 +28,7 @@ namespace Visualizer
         /// Supplies the user, handlers, print dialog factory and UI dispatcher that the model needs
         /// before it can work.
         /// </summary>
-        void InitModel(Tools.IUser handler, AnnotationHandler annotationHandler, Welletec.Pilot.XpsRender.Signatures.SignatureHandler signatureHandler, PrinterDialogFactory printerDialogFactory, Dispatcher dispatcher);
+        void InitModel(Tools.IUser user, AnnotationHandler annotationHandler, Welletec.Pilot.XpsRender.Signatures.SignatureHandler signatureHandler, PrinterDialogFactory printerDialogFactory, Dispatcher dispatcher);
 
         /// <summary>
         /// The lock object and dispatcher are passed through so that annotation work is serialized

@@ -67,7 +67,7 @@ namespace Welletec.Pilot.LoodsmanViewer
         {
             if (_isCompareMode)
             {
-                ((ExternalViewerComparableSlaveModel)_slaveViewer.DataContext).LoadPreviosVersion(e.FilePath, _masterModel.CurrentDocIndex);
+                ((ExternalViewerComparableSlaveModel)_slaveViewer.DataContext).LoadPreviousVersion(e.FilePath, _masterModel.CurrentDocIndex);
             }
         }
 

@@ -141,7 +141,7 @@ namespace Welletec.Pilot.LoodsmanViewer.Compare
         {
             // The scroll bar handlers are removed before the adorners, so a resize cannot redraw
             // marks that were just cleared.
-            Viewer.GetVerticalScrollBar().SizeChanged -= OnVerticatlScrollSizeChanged;
+            Viewer.GetVerticalScrollBar().SizeChanged -= OnVerticalScrollSizeChanged;
             Viewer.GetHorizontalScrollBar().SizeChanged -= OnHorizontalScrollSizeChanged;
             _drawer.RemoveDiffAdorners();
             _renderViewModel.HideInfo();
@@ -165,7 +165,7 @@ namespace Welletec.Pilot.LoodsmanViewer.Compare
             }
             // Each DrawInternal call adds these handlers again; only RemoveDiffAdorner removes
             // them.
-            Viewer.GetVerticalScrollBar().SizeChanged += OnVerticatlScrollSizeChanged;
+            Viewer.GetVerticalScrollBar().SizeChanged += OnVerticalScrollSizeChanged;
             Viewer.GetHorizontalScrollBar().SizeChanged += OnHorizontalScrollSizeChanged;
             DrawDifferenceOnScrollBars();
         }
@@ -209,7 +209,7 @@ namespace Welletec.Pilot.LoodsmanViewer.Compare
             }));
         }
 
-        private void OnVerticatlScrollSizeChanged(object sender, SizeChangedEventArgs sizeChangedEventArgs)
+        private void OnVerticalScrollSizeChanged(object sender, SizeChangedEventArgs sizeChangedEventArgs)
         {
             var scrollBar = sender as ScrollBar;
             if (scrollBar != null)
@@ -221,12 +221,12 @@ namespace Welletec.Pilot.LoodsmanViewer.Compare
             }
         }
 
-        private void OnHorizontalScrollSizeChanged(object sender, SizeChangedEventArgs scrollChangedEventArgs)
+        private void OnHorizontalScrollSizeChanged(object sender, SizeChangedEventArgs sizeChangedEventArgs)
         {
             var scrollBar = sender as ScrollBar;
             if (scrollBar != null)
             {
-                scrollBar.ViewportSize = scrollChangedEventArgs.NewSize.Width;
+                scrollBar.ViewportSize = sizeChangedEventArgs.NewSize.Width;
                 _drawer.DrawDifferenceOnHorizontalScrollbar(scrollBar, Viewer.GetDocumentWidth());
             }
         }
@@ -241,7 +241,7 @@ namespace Welletec.Pilot.LoodsmanViewer.Compare
         {
             // Turns off comparison mode and releases the scroll bar handlers that drawing added.
             DisableComparisionMode();
-            Viewer.GetVerticalScrollBar().SizeChanged -= OnVerticatlScrollSizeChanged;
+            Viewer.GetVerticalScrollBar().SizeChanged -= OnVerticalScrollSizeChanged;
             Viewer.GetHorizontalScrollBar().SizeChanged -= OnHorizontalScrollSizeChanged;
         }
     }

@@ -70,14 +70,14 @@ namespace Welletec.Pilot.LoodsmanViewer.Compare
 
         public void ReloadHistory(int index)
         {
-            _historyModel.RecieveHistory(index);
+            _historyModel.ReceiveHistory(index);
         }
 
         private void InitTabControl(IFullScreenDataAdapter fullScreenDataAdapter, IExternalViewerModel viewer)
         {
             _historyModel = new HistoryViewModel(fullScreenDataAdapter, viewer);
             // History is loaded for this side's own document index before the tab is added.
-            _historyModel.RecieveHistory(_currentDocumentIndex);
+            _historyModel.ReceiveHistory(_currentDocumentIndex);
             var tab = new TabItem
                           {
                               Header = _historyModel,

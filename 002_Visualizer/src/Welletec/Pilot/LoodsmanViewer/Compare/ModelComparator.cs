@@ -98,7 +98,7 @@ namespace Welletec.Pilot.LoodsmanViewer.Compare
             }
         }
 
-        public CompareManager GetCompareMangerInstance()
+        public CompareManager GetCompareManagerInstance()
         {
             return _compareManager;
         }

@@ -42,7 +42,7 @@ namespace Welletec.Pilot.LoodsmanViewer.History
             }
         }
 
-        public void RecieveHistory(int documentIndex)
+        public void ReceiveHistory(int documentIndex)
         {
             _documentIndex = documentIndex;
             Items.Clear();

@@ -49,7 +49,7 @@ namespace Welletec.Pilot.LoodsmanViewer.ViewerModel
         private IComparablePreviewModel _xpsPreviewModel;
 
         private ToolbarItem _comparableToolbarItem;
-        private ToolbarItem _autoComapreModeToolbarItem;
+        private ToolbarItem _autoCompareModeToolbarItem;
 
         /// <summary>
         /// One holder per master; its compare manager is handed to the preview model and is the one
@@ -127,14 +127,14 @@ namespace Welletec.Pilot.LoodsmanViewer.ViewerModel
 
         #endregion //Constructor
 
-        public void InitModel(IUser handler, AnnotationHandler annotationHandler, SignatureHandler signatureHandler,
+        public void InitModel(IUser user, AnnotationHandler annotationHandler, SignatureHandler signatureHandler,
             PrinterDialogFactory printerDialogFactory, Dispatcher dispatcher)
         {
 
 
             // The final false marks this preview model as the master side; the slave passes true.
             XpsPreviewModel = new ComparableXpsPreviewModel(annotationHandler, signatureHandler, printerDialogFactory, this,
-                _compareManagerHolder.GetCompareMangerInstance(), _fullScreenDataAdapter, this, new Toolbar(),_currentDocIndex,false);
+                _compareManagerHolder.GetCompareManagerInstance(), _fullScreenDataAdapter, this, new Toolbar(),_currentDocIndex,false);
             // InitToolbar creates the commands used below; calling it later would put null
             // commands into these toolbar items.
             _toolbar.InitToolbar(this);
@@ -155,7 +155,7 @@ namespace Welletec.Pilot.LoodsmanViewer.ViewerModel
             {
                 _comparableToolbarItem.IsChecked = true;
                 _xpsPreviewModel.XpsRenderViewModel.ToolbarManager.AddToolbarButton(
-                _autoComapreModeToolbarItem, true);
+                _autoCompareModeToolbarItem, true);
             }
             _xpsPreviewModel.XpsRenderViewModel.ToolbarManager.AddToolbarButton(
                 new ToolbarItem(_fullScreenCommand), true);
@@ -171,8 +171,8 @@ namespace Welletec.Pilot.LoodsmanViewer.ViewerModel
         public ISignatureFactory GetSignatureFactory(IUser user, string filepath, object lockObject, ILoodsman loodsman,
             Dispatcher dispatcher)
         {
-            var doc = new FullscreenDocumentChangeListener(loodsman, _fullScreenDataAdapter, lockObject, filepath, this, this);
-            return new LoodsmanSignatureFactory(user, loodsman, doc, loodsman.GetViewerSettings());
+            var documentChangeListener = new FullscreenDocumentChangeListener(loodsman, _fullScreenDataAdapter, lockObject, filepath, this, this);
+            return new LoodsmanSignatureFactory(user, loodsman, documentChangeListener, loodsman.GetViewerSettings());
         }
 
         public void ReloadCurrentFile()
@@ -208,7 +208,7 @@ namespace Welletec.Pilot.LoodsmanViewer.ViewerModel
                 Hint = "Предыдущий документ",
                 Icon = Icons.Instance.LeftArrow
             };
-            _nextDocCommand = new DelegateCommand(LoadNextsDoc, CanLoadNextDoc)
+            _nextDocCommand = new DelegateCommand(LoadNextDoc, CanLoadNextDoc)
             {
                 Hint = "Следующий документ",
                 Icon = Icons.Instance.RightArrow
@@ -263,8 +263,8 @@ namespace Welletec.Pilot.LoodsmanViewer.ViewerModel
                 _xpsPreviewModel.ShowInfo(text);
                 _xpsPreviewModel.XpsRenderViewModel.HideBlockingProgress();
                 // The auto compare item exists only after compare mode has been entered once.
-                if(_autoComapreModeToolbarItem!=null)
-                _autoComapreModeToolbarItem.IsEnabled = false;
+                if(_autoCompareModeToolbarItem!=null)
+                _autoCompareModeToolbarItem.IsEnabled = false;
             }
             else
             {
@@ -278,7 +278,7 @@ namespace Welletec.Pilot.LoodsmanViewer.ViewerModel
         /// </summary>
         public void ExitFromCompareMode()
         {
-            _compareManagerHolder.GetCompareMangerInstance().ExitFromCompareMode();
+            _compareManagerHolder.GetCompareManagerInstance().ExitFromCompareMode();
             _modelWorker.Reload(this);
             OpenFile(_currentFileName, true);
         }
@@ -300,7 +300,7 @@ namespace Welletec.Pilot.LoodsmanViewer.ViewerModel
             return _currentDocIndex < numberOfFiles - 1;
         }
 
-        private void LoadNextsDoc()
+        private void LoadNextDoc()
         {
             LoadFileWithIndexDelta(1);
         }
@@ -338,8 +338,8 @@ namespace Welletec.Pilot.LoodsmanViewer.ViewerModel
             // version; an empty result disables auto compare and tells listeners there is nothing
             // to show.
             var previousVersionFile = XpsPreviewModel.GetPreviousVersion();
-            if(_autoComapreModeToolbarItem!=null)
-            _autoComapreModeToolbarItem.IsEnabled = !string.IsNullOrEmpty(previousVersionFile);
+            if(_autoCompareModeToolbarItem!=null)
+            _autoCompareModeToolbarItem.IsEnabled = !string.IsNullOrEmpty(previousVersionFile);
             if (OnDocChange != null)
             {
                 OnDocChange(this, new PreviousVersionEventArgs { FilePath = previousVersionFile });
@@ -378,9 +378,9 @@ namespace Welletec.Pilot.LoodsmanViewer.ViewerModel
 
         private void ToggleAutoCompareMode()
         {
-            var instance = _compareManagerHolder.GetCompareMangerInstance();
+            var instance = _compareManagerHolder.GetCompareManagerInstance();
             instance.IsAuto = !instance.IsAuto;
-            _autoComapreModeToolbarItem.IsChecked = instance.IsAuto;
+            _autoCompareModeToolbarItem.IsChecked = instance.IsAuto;
         }
 
         /// <summary>
@@ -397,8 +397,8 @@ namespace Welletec.Pilot.LoodsmanViewer.ViewerModel
                 {
                     // A fresh auto compare item is created on each entry, enabled only when a
                     // previous version exists.
-                    _autoComapreModeToolbarItem = new ToolbarItem { Command = _autoCompareCommand, IsEnabled = !string.IsNullOrEmpty(previousVersionFile) };
-                    _xpsPreviewModel.XpsRenderViewModel.ToolbarManager.AddToolbarButtonPrelast(_autoComapreModeToolbarItem);
+                    _autoCompareModeToolbarItem = new ToolbarItem { Command = _autoCompareCommand, IsEnabled = !string.IsNullOrEmpty(previousVersionFile) };
+                    _xpsPreviewModel.XpsRenderViewModel.ToolbarManager.AddToolbarButtonPrelast(_autoCompareModeToolbarItem);
                     OnToggleCompareMode(this, new PreviousVersionEventArgs { FilePath = previousVersionFile });
                     // Tab 2 is the tab the slave also selects for comparison.
                     XpsPreviewModel.SelectedTabIndex = 2;
@@ -414,10 +414,10 @@ namespace Welletec.Pilot.LoodsmanViewer.ViewerModel
                     
                 }
                 _comparableToolbarItem.IsChecked = _isCompareMode;
-                var isAuto = _compareManagerHolder.GetCompareMangerInstance().IsAuto;
+                var isAuto = _compareManagerHolder.GetCompareManagerInstance().IsAuto;
                 // On leaving, this still refers to the last created item; it is non-null here
                 // because entry always comes first.
-                _autoComapreModeToolbarItem.IsChecked = isAuto;
+                _autoCompareModeToolbarItem.IsChecked = isAuto;
             
         }
         #endregion //Private

@@ -34,7 +34,7 @@ namespace Welletec.Pilot.LoodsmanViewer.ViewerModel
 
         private IComparablePreviewModel _xpsPreviewModel;
 
-        private int _currentDocumnetIndex;
+        private int _currentDocumentIndex;
 
         #endregion //Fields
 
@@ -59,7 +59,7 @@ namespace Welletec.Pilot.LoodsmanViewer.ViewerModel
         #region Constructor
 
         /// <summary>
-        /// The document index starts at 0 and is set later by LoadPreviosVersion.
+        /// The document index starts at 0 and is set later by LoadPreviousVersion.
         /// </summary>
         public ExternalViewerComparableSlaveModel(IModelWorker modelWorker, IFullScreenDataAdapterHolder fullScreenDataAdapterHolder)
         {
@@ -73,13 +73,13 @@ namespace Welletec.Pilot.LoodsmanViewer.ViewerModel
 
       
 
-        public void InitModel(IUser handler, AnnotationHandler annotationHandler, SignatureHandler signatureHandler,
+        public void InitModel(IUser user, AnnotationHandler annotationHandler, SignatureHandler signatureHandler,
             PrinterDialogFactory printerDialogFactory, Dispatcher dispatcher)
         {
 
             var compareManagerHolder = new CompareManagerHolder();
             XpsPreviewModel = new ComparableXpsPreviewModel(annotationHandler, signatureHandler, printerDialogFactory, this,
-                compareManagerHolder.GetCompareMangerInstance(), _fullScreenDataAdapter, this, new Toolbar(),_currentDocumnetIndex,true);
+                compareManagerHolder.GetCompareManagerInstance(), _fullScreenDataAdapter, this, new Toolbar(),_currentDocumentIndex,true);
             
             XpsPreviewModel.SelectedTabIndex = 2;
             
@@ -96,8 +96,8 @@ namespace Welletec.Pilot.LoodsmanViewer.ViewerModel
         public ISignatureFactory GetSignatureFactory(IUser user, string filepath, object lockObject, ILoodsman loodsman,
             Dispatcher dispatcher)
         {
-            var doc = new LoodsmanDocumentChangeListener(loodsman, lockObject, filepath, this);
-            return new LoodsmanSignatureFactory(user, loodsman, doc, loodsman.GetViewerSettings());
+            var documentChangeListener = new LoodsmanDocumentChangeListener(loodsman, lockObject, filepath, this);
+            return new LoodsmanSignatureFactory(user, loodsman, documentChangeListener, loodsman.GetViewerSettings());
         }
 
         public void ReloadCurrentFile()
@@ -155,11 +155,11 @@ namespace Welletec.Pilot.LoodsmanViewer.ViewerModel
         /// The index is stored before CloseCurrent and ReloadHistory so the history matches the
         /// master's current document.
         /// </summary>
-        public void LoadPreviosVersion(string filePath,int index)
+        public void LoadPreviousVersion(string filePath,int index)
         {
-            _currentDocumnetIndex = index;
+            _currentDocumentIndex = index;
             CloseCurrent();
-            _xpsPreviewModel.ReloadHistory(_currentDocumnetIndex);
+            _xpsPreviewModel.ReloadHistory(_currentDocumentIndex);
             _xpsPreviewModel.SetCurrentVersion(filePath);
             _xpsPreviewModel.HideInfo();
             if (string.IsNullOrEmpty(filePath) || FileExtensionHelper.IsPdfAlike(filePath))

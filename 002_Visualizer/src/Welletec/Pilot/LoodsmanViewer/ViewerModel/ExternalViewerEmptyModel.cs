@@ -72,7 +72,7 @@ namespace Welletec.Pilot.LoodsmanViewer.ViewerModel
             return _dispatcher;
         }
 
-        public void InitModel(IUser handler, AnnotationHandler annotationHandler, SignatureHandler signatureHandler,
+        public void InitModel(IUser user, AnnotationHandler annotationHandler, SignatureHandler signatureHandler,
             PrinterDialogFactory printerDialogFactory, Dispatcher dispatcher)
         {
         }
@@ -86,8 +86,8 @@ namespace Welletec.Pilot.LoodsmanViewer.ViewerModel
         public ISignatureFactory GetSignatureFactory(IUser user, string filepath, object lockObject, ILoodsman loodsman,
             Dispatcher dispatcher)
         {
-            var doc = new LoodsmanDocumentChangeListener(loodsman, lockObject, filepath, this);
-            return new LoodsmanSignatureFactory(user, loodsman, doc, loodsman.GetViewerSettings());
+            var documentChangeListener = new LoodsmanDocumentChangeListener(loodsman, lockObject, filepath, this);
+            return new LoodsmanSignatureFactory(user, loodsman, documentChangeListener, loodsman.GetViewerSettings());
         }
 
         public void ReloadCurrentFile()
