@@ -53,7 +53,7 @@ namespace Visualizer
                     }
                 }
 
-                var barcode =
+                var barcodeLabels =
                     new BarcodeLabelContent()
                     {
                         TextLabelsDescription = barcodeLabelsEventArgs.TextLabels,
@@ -69,7 +69,7 @@ namespace Visualizer
                     // The image format is the target extension without its dot, for example "png"
                     // for "page.png".
                     renderer.Init(directory, "", Path.GetExtension(imageFileName).TrimStart(new[] { '.' }), 1);
-                    XpsImageUtils.SaveAsImage(renderer, extractedFile, Path.GetFileNameWithoutExtension(imageFileName), directory, barcode, null, true);
+                    XpsImageUtils.SaveAsImage(renderer, extractedFile, Path.GetFileNameWithoutExtension(imageFileName), directory, barcodeLabels, null, true);
                 }
                 return true;
             }
@@ -144,7 +144,7 @@ namespace Visualizer
                 return XpsImageUtils.IsImageXps(file);
             }
         }
-        private void ResterizeExtractingImages(string documentFileName, string imageFileName)
+        private void RasterizeExtractingImages(string documentFileName, string imageFileName)
         {            
             using (XpsDocument inputDocument = new XpsDocument(documentFileName, FileAccess.Read))
             {
@@ -152,7 +152,7 @@ namespace Visualizer
             }
         }
 
-        private void ResterizeWholePages(string documentFileName, string imageFileName, double resolution)
+        private void RasterizeWholePages(string documentFileName, string imageFileName, double resolution)
         {
             ImageRenderer renderer = new ImageRenderer();
             renderer.Init(Path.GetDirectoryName(imageFileName), "", Path.GetExtension(imageFileName), 1);            
