@@ -150,7 +150,7 @@ namespace Welletec.Pilot.LoodsmanViewer.ViewerModel
         {
             // The host window handle is read first so it can own the fullscreen window and the
             // window can centre on it.
-            var viewerPtr = new IntPtr(_modelWorker.LoodsmanHandler.GetWindowHandle());
+            var loodsmanWindowHandle = new IntPtr(_modelWorker.LoodsmanHandler.GetWindowHandle());
             // Annotations and tab sizes are saved before the fullscreen adapter is built, so the
             // fullscreen view opens with the current state.
             SaveAnnotations();
@@ -160,7 +160,7 @@ namespace Welletec.Pilot.LoodsmanViewer.ViewerModel
             }
             _modelWorker.MakeFullscreenDataAdapter();
             var fullScreen = new FullscreenExternalViewer(_modelWorker.FullScreenDataAdapter) {WindowStartupLocation = WindowStartupLocation.CenterOwner};
-            var wih = new WindowInteropHelper(fullScreen) {Owner = viewerPtr};
+            var wih = new WindowInteropHelper(fullScreen) {Owner = loodsmanWindowHandle};
             var vm = fullScreen.DataContext as FullscreenExternalViewerModel;
             // If the window's DataContext is not the expected model, the window is never shown,
             // but annotations and tab sizes are already saved.
