@@ -33,8 +33,7 @@ namespace ExternalViewer.Signatures
         /// <returns>true - подписать возможно, false - нет возможности</returns>
         public bool CanSign(XpsSignatureDefinition sd)
         {
-            string login = _user.GetLogin();
-            var id = Utils.LoginToGuid(login);
+            var id = Utils.LoginToGuid(_user.GetLogin());
             // A definition without a SpotId never matches, because a Guid never equals a null
             // Guid?.
             return id.Equals(sd.SpotId);
